@@ -614,6 +614,7 @@ namespace Stair_Creator
                     foreach(var staircase_line in staircase_lines)
                     {
                         var staircase_line_layer = Layer_Functions.Layer_Handler.GetLayer(db, "Incline-Mark");
+                        staircase_line.Layer = staircase_line_layer;
                         staircase_line.ColorIndex = 256;
                         btr.AppendEntity(staircase_line);
                         trans.AddNewlyCreatedDBObject(staircase_line, true);
