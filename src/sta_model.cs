@@ -730,7 +730,7 @@ namespace Stair_Creator
                             // If the ladder has cage
                             if(sta_angle == 90)
                             {
-                                regex = new Regex(@"(?<=Cage)[0-9]*");
+                                regex = new Regex(@"(?<=_C)[0-9]+");
                                 if (!regex.IsMatch(alt_name))
                                 {
                                     User_Functions.User_Handler.WriteLine(String.Format( "{0} is not a valid staircase", alt_name));
