@@ -37,12 +37,6 @@ namespace Stair_Creator.Tests
 
         protected static void Type(params string[] lines) => Console.SetIn(new StringReader(string.Concat(lines.Select(line => line + "\n"))));
 
-        protected bool HasBlock(string name)
-        {
-            using (var trans = db.TransactionManager.StartTransaction())
-                return ((BlockTable)trans.GetObject(db.BlockTableId, OpenMode.ForRead)).Has(name);
-        }
-
         /// <summary>The entities of a block; model space when no name is given.</summary>
         protected List<Entity> Entities(string block_name = BlockTableRecord.ModelSpace)
         {
