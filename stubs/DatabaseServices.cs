@@ -170,7 +170,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Scale3d ScaleFactors { get; set; } = new Scale3d(1);
 
         public Matrix3d BlockTransform =>
-            Placement.PostMultiplyBy(Matrix3d.Displacement(position.GetAsVector())).PostMultiplyBy(Matrix3d.Scaling(ScaleFactors));
+            Placement.PostMultiplyBy(Matrix3d.Displacement(position.GetAsVector())).PostMultiplyBy(Matrix3d.Scaling(ScaleFactors.X, new Point3d()));
     }
 
     public class Curve : Entity

@@ -47,10 +47,9 @@ namespace Autodesk.AutoCAD.Geometry
 
     public struct Scale3d
     {
-        public Scale3d(double factor) { X = Y = Z = factor; }
+        /// <summary>The same factor on all three axes, the only scale the plug-in makes.</summary>
+        public Scale3d(double factor) { X = factor; }
         internal double X { get; }
-        internal double Y { get; }
-        internal double Z { get; }
     }
 
     public struct Plane
@@ -75,14 +74,6 @@ namespace Autodesk.AutoCAD.Geometry
             1, 0, 0, vector.X,
             0, 1, 0, vector.Y,
             0, 0, 1, vector.Z,
-            0, 0, 0, 1,
-        });
-
-        internal static Matrix3d Scaling(Scale3d scale) => new Matrix3d(new double[]
-        {
-            scale.X, 0, 0, 0,
-            0, scale.Y, 0, 0,
-            0, 0, scale.Z, 0,
             0, 0, 0, 1,
         });
 

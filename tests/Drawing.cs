@@ -41,11 +41,7 @@ namespace Stair_Creator.Tests
         protected List<Entity> Entities(string block_name = BlockTableRecord.ModelSpace)
         {
             using (var trans = db.TransactionManager.StartTransaction())
-            {
-                var bt = (BlockTable)trans.GetObject(db.BlockTableId, OpenMode.ForRead);
-                var btr = (BlockTableRecord)trans.GetObject(bt[block_name], OpenMode.ForRead);
-                return btr.Select(id => (Entity)trans.GetObject(id, OpenMode.ForRead)).ToList();
-            }
+                return Block(block_name).Select(id => (Entity)trans.GetObject(id, OpenMode.ForRead)).ToList();
         }
 
         protected BlockTableRecord Block(string name)
