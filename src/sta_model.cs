@@ -258,6 +258,7 @@ namespace Stair_Creator
             double scale_factor = UnitsConverter.GetConversionFactor(unit, UnitsValue.Millimeters);
             double width = raw_width * scale_factor;
             double height = raw_height * scale_factor;
+            Matrix3d unit_scaling = Matrix3d.Scaling(UnitsConverter.GetConversionFactor(UnitsValue.Millimeters, unit), new Point3d());
 
           
 
@@ -408,6 +409,10 @@ namespace Stair_Creator
 
             if (height < cage_height)
             {
+                foreach (var item in return_solids)
+                {
+                    item.TransformBy(unit_scaling);
+                }
                 return return_solids;
             }
 
@@ -492,7 +497,10 @@ namespace Stair_Creator
                 return_solids.Add(handle_l.GetTransformedCopy(door_rotation) as Solid3d);
             }
 
-           
+            foreach (var item in return_solids)
+            {
+                item.TransformBy(unit_scaling);
+            }
             return return_solids;
         }
 
@@ -518,11 +526,11 @@ namespace Stair_Creator
             double scale_factor = UnitsConverter.GetConversionFactor(UnitsValue.Millimeters, unit);
 
             double angle_rad = angle * Math.PI / 180;
-            double step_width = (height - 200) / Math.Tan((Math.PI / 180) * angle);
+            double step_width = (height - 200 * scale_factor) / Math.Tan((Math.PI / 180) * angle);
 
-            Point3d center_point = new Point3d(-200, 0, height);
-            Point3d leg_point_1 = new Point3d(-step_width - 200, width / 2, 200);
-            Point3d leg_point_2 = new Point3d(-step_width - 200, -width / 2, 200);
+            Point3d center_point = new Point3d(-200 * scale_factor, 0, height);
+            Point3d leg_point_1 = new Point3d(-step_width - 200 * scale_factor, width / 2, 200 * scale_factor);
+            Point3d leg_point_2 = new Point3d(-step_width - 200 * scale_factor, -width / 2, 200 * scale_factor);
 
             Line leg_line_1 = new Line(leg_point_1, center_point);
             Line leg_line_2 = new Line(leg_point_2, center_point);
@@ -589,7 +597,7 @@ namespace Stair_Creator
                         trans.Commit();
                         return ObjectId.Null;
                     }
-                    else if (staircase_solids.Count() == 0 && staircase_lines.Count() == 0)
+                    else if (staircase_solids.Count() == 0 || staircase_lines.Count() == 0)
                     {
                         trans.Commit();
                         return ObjectId.Null;
@@ -695,6 +703,8 @@ namespace Stair_Creator
                               
                         int sta_angle = Convert.ToInt32(regex.Match(alt_name).Value);
 
+                        double unit_factor = UnitsConverter.GetConversionFactor((trans.GetObject(staircase.BlockTableRecord, OpenMode.ForRead) as BlockTableRecord).Units, UnitsValue.Millimeters);
+
                         // Identify The Width of the Stair
                         regex = new Regex(@"(?<=W)[0-9]+(?=_)");
                         if (!regex.IsMatch(alt_name))
@@ -703,7 +713,7 @@ namespace Stair_Creator
                             User_Functions.User_Handler.WriteLine(String.Format("{0} is not a valid staircase, width not parsed correctly.", alt_name));
                             continue;
                         }
-                        double sta_width = Convert.ToInt32(regex.Match(alt_name).Value);
+                        double sta_width = Convert.ToInt32(regex.Match(alt_name).Value) * unit_factor;
 
                         // Identify The Height of the Stair
                         regex = new Regex(@"(?<=H)[0-9]+(?=_)");
@@ -713,7 +723,7 @@ namespace Stair_Creator
                             continue;
                         }
 
-                        double sta_height = Convert.ToInt32(regex.Match(alt_name).Value);
+                        double sta_height = Convert.ToInt32(regex.Match(alt_name).Value) * unit_factor;
 
                         // Get The volume BtR of the Staircase
                         string volume_block_name = alt_name + "_Volume" + string.Format("_H{0}", desired_height);
@@ -727,6 +737,7 @@ namespace Stair_Creator
                         }
                         else
                         {
+                            double volume_height = desired_height;
                             // If the ladder has cage
                             if(sta_angle == 90)
                             {
@@ -740,11 +751,11 @@ namespace Stair_Creator
                                 int cage_height = Convert.ToInt32(regex.Match(alt_name).Value);
                                 if(sta_height > cage_height)
                                 {
-                                    desired_height = cage_height;
+                                    volume_height = cage_height;
                                 }
                                 else
                                 {
-                                    desired_height = sta_height + desired_height;
+                                    volume_height = sta_height + desired_height;
                                 }
 
                                 
@@ -754,7 +765,7 @@ namespace Stair_Creator
                             // For Ladders
                             if (sta_angle == 90)
                             {
-                                var volume_solid = generate_ladder_volume(sta_width, sta_height, desired_height);
+                                var volume_solid = generate_ladder_volume(sta_width, sta_height, volume_height);
 
                                 // Construct The BTR
                                 volume_btr = new BlockTableRecord();
@@ -794,7 +805,7 @@ namespace Stair_Creator
                         var model_space = trans.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
 
                         BlockReference current_br = new BlockReference(new Point3d(), volume_btr.ObjectId);
-                        current_br.ScaleFactors = new Scale3d(current_br.UnitFactor);
+                        current_br.ScaleFactors = new Scale3d(1 / unit_factor);
 
                         current_br.TransformBy(staircase_matrix);
 

@@ -166,6 +166,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal override string DxfName => "INSERT";
 
         public string Name => block.Name;
+        public ObjectId BlockTableRecord => block.ObjectId;
         public double UnitFactor => UnitsConverter.GetConversionFactor(block.Units, block.Database.Insunits);
         public Scale3d ScaleFactors { get; set; } = new Scale3d(1);
 

@@ -54,9 +54,10 @@ namespace Stair_Creator.Tests
         }
 
         /// <summary>Runs Generate stair as the window's button does, with the two points typed.</summary>
-        protected static void GenerateStair(string width, string angle, string lower, string upper)
+        protected static void GenerateStair(string width, string angle, string lower, string upper, string unit = "mm")
         {
             var vm = new sta_view_model();
+            vm.Selected_Unit = unit;
             vm.Selected_Stair_Width = width;
             vm.Selected_Stair_Angle = angle;
             Type(lower, upper);

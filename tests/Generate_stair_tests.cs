@@ -44,11 +44,7 @@ namespace Stair_Creator.Tests
         [Fact]
         public void A_stair_chosen_in_inches_is_an_inch_block_scaled_into_a_millimetre_drawing()
         {
-            var vm = new sta_view_model();
-            vm.Selected_Unit = "inch";
-            vm.Selected_Stair_Angle = "45";
-            Type("0,0,0", "0,0,3000");
-            vm.GenerateStair();
+            GenerateStair("20 inches", "45", "0,0,0", "0,0,3000", "inch");
 
             Assert.Equal(UnitsValue.Inches, Block("Steel-Stair_H00118_A45_W0020_R1000").Units);
             var reference = (BlockReference)Assert.Single(Entities());
@@ -56,9 +52,21 @@ namespace Stair_Creator.Tests
         }
 
         [Fact]
+        public void A_ladder_chosen_in_inches_is_drawn_in_inches()
+        {
+            // One ladder under the cage height and one above it: each is drawn in millimetres, then scaled into inches.
+            GenerateStair("20 inches", "90", "0,0,0", "0,0,2000", "inch");
+            GenerateStair("20 inches", "90", "0,0,0", "0,0,3000", "inch");
+
+            foreach (var ladder in new[] { "Steel-Ladder_H00079_A90_W0020_C2500", "Steel-Ladder_H00118_A90_W0020_C2500" })
+                Assert.Equal(Matrix3d.Scaling(1 / 25.4, new Point3d()), Entities(ladder).OfType<Solid3d>().First().Placement);
+        }
+
+        [Fact]
         public void A_height_under_300_mm_adds_nothing()
         {
             GenerateStair("800 mm", "45", "0,0,0", "0,0,299");
+            GenerateStair("600 mm", "90", "0,0,0", "0,0,299");
 
             Assert.Contains("The height must be at least 300mm", output.ToString());
             Assert.Empty(Entities());

@@ -17,6 +17,8 @@ namespace Stair_Creator.Tests
 
         BlockReference Reference(string name) => Entities().OfType<BlockReference>().Single(r => r.Name == name);
 
+        Solid3d Volume(string name) => Entities(name).OfType<Solid3d>().Single();
+
         [Fact]
         public void A_placed_stair_gets_its_volume_with_its_transform_and_the_height_becomes_the_default()
         {
@@ -35,13 +37,32 @@ namespace Stair_Creator.Tests
         }
 
         [Fact]
-        public void A_placed_ladder_gets_its_volume()
+        public void Ladders_selected_together_each_get_a_volume_of_their_own_height()
         {
+            GenerateStair("600 mm", "90", "0,0,0", "0,0,2000");
             GenerateStair("600 mm", "90", "0,0,0", "0,0,3000");
+            GenerateStair("600 mm", "90", "0,0,0", "0,0,1500");
 
             GenerateVolume("ALL", "2000");
 
+            // Above the cage height the volume stops at the cage; below it, it rises the typed height over the ladder.
             Reference("Steel-Ladder_H03000_A90_W0600_C2500_Volume_H2000");
+            Assert.Equal(4000, Volume("Steel-Ladder_H02000_A90_W0600_C2500_Volume_H2000").Height);
+            Assert.Equal(2500, Volume("Steel-Ladder_H03000_A90_W0600_C2500_Volume_H2000").Height);
+            Assert.Equal(3500, Volume("Steel-Ladder_H01500_A90_W0600_C2500_Volume_H2000").Height);
+        }
+
+        [Fact]
+        public void A_stair_in_inches_gets_a_volume_in_millimetres_scaled_into_the_stair()
+        {
+            GenerateStair("20 inches", "45", "0,0,0", "0,0,3000", "inch");
+
+            GenerateVolume("ALL", "2000");
+
+            const string inch_stair = "Steel-Stair_H00118_A45_W0020_R1000";
+            Assert.Equal(-20 * 25.4, Volume(inch_stair + "_Volume_H2000").Height);
+            Assert.Equal(Reference(inch_stair).BlockTransform.PostMultiplyBy(Matrix3d.Scaling(1 / 25.4, new Point3d())),
+                Reference(inch_stair + "_Volume_H2000").BlockTransform);
         }
 
         [Fact]
