@@ -97,11 +97,11 @@ namespace Stair_Creator
             leg_profile_l_pts.Add(foot_l_8);
         
 
-            Point3dCollection leg_botff_profile_l_pts = new Point3dCollection();
-            leg_botff_profile_l_pts.Add(foot_l_1);
-            leg_botff_profile_l_pts.Add(foot_l_2);
-            leg_botff_profile_l_pts.Add(foot_l_7);
-            leg_botff_profile_l_pts.Add(foot_l_8);
+            Point3dCollection balustrade_base_profile_l_pts = new Point3dCollection();
+            balustrade_base_profile_l_pts.Add(foot_l_1);
+            balustrade_base_profile_l_pts.Add(foot_l_2);
+            balustrade_base_profile_l_pts.Add(foot_l_7);
+            balustrade_base_profile_l_pts.Add(foot_l_8);
 
             // Step Lines.
              // Points to Construct Lines
@@ -117,15 +117,15 @@ namespace Stair_Creator
             step_profile_l_pts.Add(step_l_4);
             // ***************************************************************
             Polyline3d leg_profile_l = new Polyline3d(Poly3dType.SimplePoly, leg_profile_l_pts, closed: true);
-            Polyline3d leg_botff_profile_l = new Polyline3d(Poly3dType.SimplePoly, leg_botff_profile_l_pts, closed: true);
+            Polyline3d balustrade_base_profile_l = new Polyline3d(Poly3dType.SimplePoly, balustrade_base_profile_l_pts, closed: true);
 
             DBObjectCollection leg_poly_col = new DBObjectCollection();
             leg_poly_col.Add(leg_profile_l);
             var region = (Region)Region.CreateFromCurves(leg_poly_col)[0];
 
-            DBObjectCollection leg_botff_poly_col = new DBObjectCollection();
-            leg_botff_poly_col.Add(leg_botff_profile_l);
-            var botff_region = (Region)Region.CreateFromCurves(leg_botff_poly_col)[0];
+            DBObjectCollection balustrade_base_poly_col = new DBObjectCollection();
+            balustrade_base_poly_col.Add(balustrade_base_profile_l);
+            var balustrade_base_region = (Region)Region.CreateFromCurves(balustrade_base_poly_col)[0];
            
 
             Polyline3d step_profile_l = new Polyline3d(Poly3dType.SimplePoly, step_profile_l_pts, closed: false);
@@ -136,7 +136,7 @@ namespace Stair_Creator
             leg_solid.ExtrudeAlongPath(region, step_profile_l, 0);
 
             var balustrade_base = new Solid3d();
-            balustrade_base.ExtrudeAlongPath(botff_region, step_profile_l, 0);
+            balustrade_base.ExtrudeAlongPath(balustrade_base_region, step_profile_l, 0);
 
             // Create Mirror Solids
             // *******************************************
@@ -197,35 +197,35 @@ namespace Stair_Creator
             stair_solids.Add(rail_solid_r);
 
             // Points For Construct The Step Tread Profile
-            Point3d hand_l_1 = foot_l_1 + new Vector3d(0, 0, step_rise);
-            Point3d hand_l_2 = hand_l_1.Add(new Vector3d(200, 0, 0));
-            Point3d hand_l_3 = hand_l_2.Add(new Vector3d(0, 0, -40));
-            Point3d hand_l_4 = hand_l_3.Add(new Vector3d(-200, 0, 0));
-            Point3dCollection hand_profile_l_pts = new Point3dCollection();
-            hand_profile_l_pts.Add(hand_l_1);
-            hand_profile_l_pts.Add(hand_l_2);
-            hand_profile_l_pts.Add(hand_l_3);
-            hand_profile_l_pts.Add(hand_l_4);
+            Point3d tread_l_1 = foot_l_1 + new Vector3d(0, 0, step_rise);
+            Point3d tread_l_2 = tread_l_1.Add(new Vector3d(200, 0, 0));
+            Point3d tread_l_3 = tread_l_2.Add(new Vector3d(0, 0, -40));
+            Point3d tread_l_4 = tread_l_3.Add(new Vector3d(-200, 0, 0));
+            Point3dCollection tread_profile_l_pts = new Point3dCollection();
+            tread_profile_l_pts.Add(tread_l_1);
+            tread_profile_l_pts.Add(tread_l_2);
+            tread_profile_l_pts.Add(tread_l_3);
+            tread_profile_l_pts.Add(tread_l_4);
 
-            Point3d hand_path_l_1 = hand_l_1;
-            Point3d hand_path_l_2 = hand_l_1.Add(new Vector3d(0, -width, 0));
-            Point3dCollection hand_path_l_pts = new Point3dCollection();
-            hand_path_l_pts.Add(hand_path_l_1);
-            hand_path_l_pts.Add(hand_path_l_2);
+            Point3d tread_path_l_1 = tread_l_1;
+            Point3d tread_path_l_2 = tread_l_1.Add(new Vector3d(0, -width, 0));
+            Point3dCollection tread_path_l_pts = new Point3dCollection();
+            tread_path_l_pts.Add(tread_path_l_1);
+            tread_path_l_pts.Add(tread_path_l_2);
 
 
             
 
-            var hand_profile_l = new Polyline3d(Poly3dType.SimplePoly, hand_profile_l_pts, true);
+            var tread_profile_l = new Polyline3d(Poly3dType.SimplePoly, tread_profile_l_pts, true);
 
-            DBObjectCollection hand_poly_col = new DBObjectCollection();
-            hand_poly_col.Add(hand_profile_l);
-            var hand_region_l = Region.CreateFromCurves(hand_poly_col)[0] as Region;
+            DBObjectCollection tread_poly_col = new DBObjectCollection();
+            tread_poly_col.Add(tread_profile_l);
+            var tread_region_l = Region.CreateFromCurves(tread_poly_col)[0] as Region;
 
-            var hand_path_l = new Polyline3d(Poly3dType.SimplePoly, hand_path_l_pts, false);
+            var tread_path_l = new Polyline3d(Poly3dType.SimplePoly, tread_path_l_pts, false);
 
-            var hand_solid_l = new Solid3d();
-            hand_solid_l.ExtrudeAlongPath(hand_region_l, hand_path_l, 0);
+            var tread_solid_l = new Solid3d();
+            tread_solid_l.ExtrudeAlongPath(tread_region_l, tread_path_l, 0);
 
             
             Matrix3d staircase_translation = Matrix3d.Identity;
@@ -233,7 +233,7 @@ namespace Stair_Creator
 
             for (int i = 0; i < step_count; i++)
             {
-                stair_solids.Add(hand_solid_l.GetTransformedCopy(staircase_translation) as Solid3d);
+                stair_solids.Add(tread_solid_l.GetTransformedCopy(staircase_translation) as Solid3d);
 
                 // Cumulative Movement
                 staircase_translation = staircase_translation.PostMultiplyBy(staircase_copy);
@@ -394,12 +394,12 @@ namespace Stair_Creator
             int bar_distance = (int)((height - handle_radius) / num_of_bar);
 
             Matrix3d bar_translate_matrix = Matrix3d.Displacement(new Vector3d(0, 0, bar_distance));
-            Matrix3d bar_accul_translate_matrix = Matrix3d.Identity;
+            Matrix3d bar_accum_translate_matrix = Matrix3d.Identity;
 
             for (int i = 0; i < num_of_bar - 1; i++)
             {
-                bar_accul_translate_matrix = bar_accul_translate_matrix.PostMultiplyBy(bar_translate_matrix);
-                return_solids.Add(handle_l_solid.GetTransformedCopy(bar_accul_translate_matrix) as Solid3d);
+                bar_accum_translate_matrix = bar_accum_translate_matrix.PostMultiplyBy(bar_translate_matrix);
+                return_solids.Add(handle_l_solid.GetTransformedCopy(bar_accum_translate_matrix) as Solid3d);
             }
 
             var roof_translate_matrix = Matrix3d.Displacement(new Vector3d(0, 0, height - handle_radius));
@@ -526,11 +526,11 @@ namespace Stair_Creator
             double scale_factor = UnitsConverter.GetConversionFactor(UnitsValue.Millimeters, unit);
 
             double angle_rad = angle * Math.PI / 180;
-            double step_width = (height - 200 * scale_factor) / Math.Tan((Math.PI / 180) * angle);
+            double step_span = (height - 200 * scale_factor) / Math.Tan((Math.PI / 180) * angle);
 
             Point3d center_point = new Point3d(-200 * scale_factor, 0, height);
-            Point3d leg_point_1 = new Point3d(-step_width - 200 * scale_factor, width / 2, 200 * scale_factor);
-            Point3d leg_point_2 = new Point3d(-step_width - 200 * scale_factor, -width / 2, 200 * scale_factor);
+            Point3d leg_point_1 = new Point3d(-step_span - 200 * scale_factor, width / 2, 200 * scale_factor);
+            Point3d leg_point_2 = new Point3d(-step_span - 200 * scale_factor, -width / 2, 200 * scale_factor);
 
             Line leg_line_1 = new Line(leg_point_1, center_point);
             Line leg_line_2 = new Line(leg_point_2, center_point);
@@ -651,7 +651,7 @@ namespace Stair_Creator
                 return;
             }
 
-            ObjectId[] staid_list = results.Value.GetObjectIds();
+            ObjectId[] stair_id_list = results.Value.GetObjectIds();
 
             // Selection of Desired Height
 
@@ -681,7 +681,7 @@ namespace Stair_Creator
             {
                 try
                 {
-                    foreach(ObjectId stair_id in staid_list)
+                    foreach(ObjectId stair_id in stair_id_list)
                     {
                         var staircase = trans.GetObject(stair_id, OpenMode.ForRead) as BlockReference;
                         if(staircase == null)
@@ -689,44 +689,44 @@ namespace Stair_Creator
                             continue;
                         }
                         var staircase_matrix = staircase.BlockTransform;
-                        var alt_name = staircase.Name;
+                        var block_name = staircase.Name;
                         Regex regex;
 
                         // Identify The Angle of the Stair
                         regex = new Regex(@"(?<=_A)[0-9]+(?=_)");
-                        if (!regex.IsMatch(alt_name))
+                        if (!regex.IsMatch(block_name))
                         {
-                            User_Functions.User_Handler.WriteLine(String.Format("{0} is not a valid staircase, angle not parsed correctly.", alt_name));
+                            User_Functions.User_Handler.WriteLine(String.Format("{0} is not a valid staircase, angle not parsed correctly.", block_name));
                             continue;
                         }
 
                               
-                        int sta_angle = Convert.ToInt32(regex.Match(alt_name).Value);
+                        int sta_angle = Convert.ToInt32(regex.Match(block_name).Value);
 
                         double unit_factor = UnitsConverter.GetConversionFactor((trans.GetObject(staircase.BlockTableRecord, OpenMode.ForRead) as BlockTableRecord).Units, UnitsValue.Millimeters);
 
                         // Identify The Width of the Stair
                         regex = new Regex(@"(?<=W)[0-9]+(?=_)");
-                        if (!regex.IsMatch(alt_name))
+                        if (!regex.IsMatch(block_name))
                         {
 
-                            User_Functions.User_Handler.WriteLine(String.Format("{0} is not a valid staircase, width not parsed correctly.", alt_name));
+                            User_Functions.User_Handler.WriteLine(String.Format("{0} is not a valid staircase, width not parsed correctly.", block_name));
                             continue;
                         }
-                        double sta_width = Convert.ToInt32(regex.Match(alt_name).Value) * unit_factor;
+                        double sta_width = Convert.ToInt32(regex.Match(block_name).Value) * unit_factor;
 
                         // Identify The Height of the Stair
                         regex = new Regex(@"(?<=H)[0-9]+(?=_)");
-                        if (!regex.IsMatch(alt_name))
+                        if (!regex.IsMatch(block_name))
                         {
-                            User_Functions.User_Handler.WriteLine(String.Format( "{0} is not a valid staircase, height not parsed correctly.", alt_name));
+                            User_Functions.User_Handler.WriteLine(String.Format( "{0} is not a valid staircase, height not parsed correctly.", block_name));
                             continue;
                         }
 
-                        double sta_height = Convert.ToInt32(regex.Match(alt_name).Value) * unit_factor;
+                        double sta_height = Convert.ToInt32(regex.Match(block_name).Value) * unit_factor;
 
                         // Get The volume BtR of the Staircase
-                        string volume_block_name = alt_name + "_Volume" + string.Format("_H{0}", desired_height);
+                        string volume_block_name = block_name + "_Volume" + string.Format("_H{0}", desired_height);
 
                         var bt = trans.GetObject(HostApplicationServices.WorkingDatabase.BlockTableId, OpenMode.ForRead) as BlockTable;
 
@@ -742,13 +742,13 @@ namespace Stair_Creator
                             if(sta_angle == 90)
                             {
                                 regex = new Regex(@"(?<=_C)[0-9]+");
-                                if (!regex.IsMatch(alt_name))
+                                if (!regex.IsMatch(block_name))
                                 {
-                                    User_Functions.User_Handler.WriteLine(String.Format( "{0} is not a valid staircase", alt_name));
+                                    User_Functions.User_Handler.WriteLine(String.Format( "{0} is not a valid staircase", block_name));
                                     continue;
                                 }
 
-                                int cage_height = Convert.ToInt32(regex.Match(alt_name).Value);
+                                int cage_height = Convert.ToInt32(regex.Match(block_name).Value);
                                 if(sta_height > cage_height)
                                 {
                                     volume_height = cage_height;
