@@ -59,12 +59,10 @@ namespace Stair_Creator
 
           
 
-            List<Solid3d> null_return_value = null;
-
             if (height < 300)
             {
                 ed.WriteMessage("\nThe height must be at least 300mm");
-                return null_return_value;
+                return null;
             }
 
             /*******************************************************************************************/
@@ -145,7 +143,7 @@ namespace Stair_Creator
             var mirror_balustrade_base = balustrade_base.GetTransformedCopy(mirror_matrix) as Solid3d;
 
             // Points For Rail Profile
-            Point3d rail_l_1 = foot_l_1 + new Vector3d(0, 0, 0);
+            Point3d rail_l_1 = foot_l_1;
             Point3d rail_l_2 = rail_l_1.Add(new Vector3d(0, sta_rail_w, 0));
             Point3d rail_l_3 = rail_l_2.Add(new Vector3d(sta_rail_w, 0, 0));
             Point3d rail_l_4 = rail_l_3.Add(new Vector3d(0, -sta_rail_w, 0));
@@ -506,26 +504,20 @@ namespace Stair_Creator
 
         private List<Line> construct_ladder_lines(double width, double angle, double height, UnitsValue unit)
         {
-            double scale_factor = UnitsConverter.GetConversionFactor(UnitsValue.Millimeters, unit);
-
             Line center_line = new Line();
             center_line.StartPoint = new Point3d(0, width / 2, height);
             center_line.EndPoint = new Point3d(0, -width / 2, height);
 
-            List<Line> ret_value;
-
             List<Line> trim_lines = new List<Line>();
             trim_lines.Add(center_line);
 
-            ret_value = trim_lines;
-            return ret_value;
+            return trim_lines;
         }
 
         private List<Line> construct_sta_lines(double width, double angle, double height, UnitsValue unit)
         {
             double scale_factor = UnitsConverter.GetConversionFactor(UnitsValue.Millimeters, unit);
 
-            double angle_rad = angle * Math.PI / 180;
             double step_span = (height - 200 * scale_factor) / Math.Tan((Math.PI / 180) * angle);
 
             Point3d center_point = new Point3d(-200 * scale_factor, 0, height);
@@ -537,14 +529,11 @@ namespace Stair_Creator
 
 
 
-            List<Line> ret_value;
-
             List<Line> trim_lines = new List<Line>();
             trim_lines.Add(leg_line_1);
             trim_lines.Add(leg_line_2);
 
-            ret_value = trim_lines;
-            return ret_value;
+            return trim_lines;
         }
 
         private ObjectId construct_sta_bt_record(int width, int angle, double height, UnitsValue unit)
@@ -773,7 +762,7 @@ namespace Stair_Creator
                                 volume_btr.Name = volume_block_name;
 
                                 bt.UpgradeOpen();
-                                var btr_id = bt.Add(volume_btr);
+                                bt.Add(volume_btr);
                                 trans.AddNewlyCreatedDBObject(volume_btr, true);
 
                                 volume_btr.AppendEntity(volume_solid);
@@ -783,14 +772,14 @@ namespace Stair_Creator
                             else
                             {
                                 // For Stairs
-                                var volume_solid = generate_stair_volume(sta_width, sta_height, (int)sta_angle, desired_height);
+                                var volume_solid = generate_stair_volume(sta_width, sta_height, sta_angle, desired_height);
                                 // Construct The BTR
                                 volume_btr = new BlockTableRecord();
                                 volume_btr.Units = UnitsValue.Millimeters;
                                 volume_btr.Name = volume_block_name;
 
                                 bt.UpgradeOpen();
-                                var btr_id = bt.Add(volume_btr);
+                                bt.Add(volume_btr);
                                 trans.AddNewlyCreatedDBObject(volume_btr, true);
 
                                 volume_btr.AppendEntity(volume_solid);
@@ -854,7 +843,7 @@ namespace Stair_Creator
             var volume_solid = new Solid3d();
             volume_solid.Extrude(foot_print, volume_height, 0.0);
             volume_solid.Layer = "0";
-            volume_solid.Color = Color.FromColorIndex(ColorMethod.ByBlock, (short)0);
+            volume_solid.Color = Color.FromColorIndex(ColorMethod.ByBlock, 0);
 
             return volume_solid;
         }
@@ -900,7 +889,7 @@ namespace Stair_Creator
             var volume_solid = new Solid3d();
             volume_solid.Extrude(foot_print, -sta_width, 0.0);
             volume_solid.Layer = "0";
-            volume_solid.Color = Color.FromColorIndex(ColorMethod.ByBlock, (short)0);
+            volume_solid.Color = Color.FromColorIndex(ColorMethod.ByBlock, 0);
 
             return volume_solid;
         }
@@ -946,7 +935,6 @@ namespace Stair_Creator
             UnitsValue unit = db.Insunits;
 
            
-            double scale_factor = UnitsConverter.GetConversionFactor(UnitsValue.Millimeters, unit);
             double final_scale_factor = UnitsConverter.GetConversionFactor(unit, block_unit);
             double sta_height = raw_height * final_scale_factor;
             var id = construct_sta_bt_record(sta_width, sta_angle, sta_height, block_unit);
@@ -956,8 +944,6 @@ namespace Stair_Creator
                 ed.CurrentUserCoordinateSystem = previous_ucs;
                 return;
             }
-
-            ObjectId sta_br_id = ObjectId.Null;
 
             using (Transaction trans = db.TransactionManager.StartTransaction())
             {
@@ -986,7 +972,7 @@ namespace Stair_Creator
 
                 // Add The Block Reference to The Entities
 
-                sta_br_id = ms_block.AppendEntity(br);
+                ms_block.AppendEntity(br);
                 trans.AddNewlyCreatedDBObject(br, true);
 
                 trans.Commit();
